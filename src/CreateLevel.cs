@@ -149,7 +149,7 @@ public class CreateLevel : MonoBehaviour {
 			startCounter = 0;
 			// Each time the player touches the trigger, exactly one more chunk is built at gPos.
 			this.transform.position = gPos;
-			StartCoroutine("LevelGeneration", 1);
+			StartCoroutine("LevelGeneration", 0);
 		}
 	}
 }
