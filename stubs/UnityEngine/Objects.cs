@@ -10,8 +10,8 @@ namespace UnityEngine {
 	public class Object {
 		public string name;
 		internal bool destroyed;
-		internal readonly int id = ++count;
-		static int count;
+		internal int id = ++count;
+		internal static int count;
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
 			GameObject source = original as GameObject ?? (original as Component).gameObject, copy = source.Copy(null);
@@ -96,7 +96,9 @@ namespace UnityEngine {
 		}
 
 		internal Component Clone(){
-			return (Component)MemberwiseClone();
+			Component c = (Component)MemberwiseClone();
+			c.id = ++count;
+			return c;
 		}
 	}
 
