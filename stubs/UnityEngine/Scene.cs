@@ -67,10 +67,10 @@ namespace UnityEngine {
 				Resume(r);
 			}
 			foreach(Object o in doomed){
-				o.destroyed = true;
 				if(o is GameObject g){
 					Destroy(g);
 				}else{
+					o.destroyed = true;
 					((Component)o).gameObject.components.Remove((Component)o);
 				}
 			}
