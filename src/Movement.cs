@@ -81,7 +81,7 @@ public class Movement : MonoBehaviour {
 		}
 		if(Input.GetKeyDown(KeyCode.Space)){
 			if(canJump){
-				rigBod.velocity = new Vector2(rigBod.velocity.y, jForce);
+				rigBod.velocity = new Vector2(rigBod.velocity.x, jForce);
 				camAudSor.clip = jumpSound;
 				camAudSor.Play();
 				myAnim.SetBool("jumpBool", true);
@@ -89,7 +89,7 @@ public class Movement : MonoBehaviour {
 				jumping = true;
 				canJump = false;
 			}else if(!canJump && canDoubleJump){
-				rigBod.velocity = new Vector2(rigBod.velocity.y, jForce);
+				rigBod.velocity = new Vector2(rigBod.velocity.x, jForce);
 				timeOfJump = Time.time;
 				camAudSor.clip = jumpSound;
 				camAudSor.Play();
@@ -135,7 +135,7 @@ public class Movement : MonoBehaviour {
 		// higher.
 		if(jumping){
 			if(Time.time - timeOfJump < jTime){
-				rigBod.velocity = new Vector2(rigBod.velocity.y, jForce);
+				rigBod.velocity = new Vector2(rigBod.velocity.x, jForce);
 			}else{
 				wallJumping = false;
 				walled = false;
@@ -233,7 +233,7 @@ public class Movement : MonoBehaviour {
 	/// Forced jump used for the hurt knockback; it also gives back the double jump.
 	/// </summary>
 	public void Jump(){
-		rigBod.velocity = new Vector2(rigBod.velocity.y, jForce);
+		rigBod.velocity = new Vector2(rigBod.velocity.x, jForce);
 		timeOfJump = Time.time;
 		jumping = true;
 		canDoubleJump = true;

@@ -5,6 +5,7 @@ public class PortalController : MonoBehaviour {
 
 	public Transform partner;
 	public Transform player;
+	static float sentAt;
 
 	void Start () {
 		player = GameObject.FindGameObjectWithTag("Player").transform;
@@ -18,10 +19,12 @@ public class PortalController : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D coll){
-		if(coll.tag == "Player"){
+		// No bounce back.
+		if(coll.tag == "Player" && Time.time - sentAt > .5f){
+			sentAt = Time.time;
 			coll.transform.position = new Vector3(coll.transform.position.x, partner.position.y, 0);
 			// The camera jumps at the same moment so SmoothDamp doesn't pan across the gap.
-			Camera.main.transform.position = new Vector3(coll.transform.position.x, partner.position.y, 0);
+			Camera.main.transform.position = new Vector3(coll.transform.position.x, partner.position.y, -10);
 		}
 	}
 }

@@ -222,6 +222,9 @@ public class JobTests {
 	public void PortalKeepsToThePlayersXAndLiftsPlayerAndCameraToItsPartner(){
 		Load(1);
 		Transform portal = All<PortalController>()[0].transform;
+		GameObject top = All<PortalController>()[0].partner.gameObject;
+		top.AddComponent<BoxCollider2D>().isTrigger = true;
+		top.AddComponent<PortalController>().partner = portal;
 		Run(1, false, 10);
 		Assert.Equal((player.position.x, -10f), (portal.position.x, portal.position.y));
 		Put(player.position.x, -7);
@@ -230,6 +233,9 @@ public class JobTests {
 		}
 		Assert.InRange(player.position.y, 24.5f, 25);
 		Assert.InRange(Camera.main.transform.position.y, 24.5f, 25);
+		Assert.Equal(-10, Camera.main.transform.position.z, 3);
+		Run(0, false, 15);
+		Assert.InRange(player.position.y, 20, 25);
 	}
 
 	[Fact]
