@@ -75,12 +75,12 @@ public class CreateLevel : MonoBehaviour {
 			for(int x=0;x<myLevel[0].Length;x++){
 				switch(myLevel[y][x]){
 				case sGround:
-					Transform nGround = Instantiate(ground, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity) as Transform;
+					Transform nGround = Instantiate(ground, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity);
 					nGround.parent = momma.transform;
 					break;
 				case sBGround:
 					if(BGround == 1){
-						Transform nBGround = Instantiate(ground, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity) as Transform;
+						Transform nBGround = Instantiate(ground, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity);
 						nBGround.parent = momma.transform;
 					}
 					break;
@@ -89,16 +89,16 @@ public class CreateLevel : MonoBehaviour {
 					// cells.
 					int randNum = Random.Range(1, 5);
 					if(randNum == 1){
-						Transform nHealth = Instantiate(health, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity) as Transform;
+						Transform nHealth = Instantiate(health, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity);
 						nHealth.parent = momma.transform;
 					}
 					break;
 				case sDEATH:
-					Transform nDEATH = Instantiate(DEATH, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity) as Transform;
+					Transform nDEATH = Instantiate(DEATH, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity);
 					nDEATH.parent = momma.transform;
 					break;
 				case sTutorial:
-					Transform nTutorial = Instantiate(tutorial, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity) as Transform;
+					Transform nTutorial = Instantiate(tutorial, new Vector3(this.transform.position.x + x, this.transform.position.y - y, 0), Quaternion.identity);
 					nTutorial.parent = momma.transform;
 					break;
 				}
@@ -125,15 +125,12 @@ public class CreateLevel : MonoBehaviour {
 	}
 
 	string[][] ReadFile(string file){
-		string myData = file;
 		// Templates must use CRLF line endings; LF-only text gives one long row.
-		string[] lineSplit = Regex.Split( myData, "\r\n" );
-		int LineCount = lineSplit.Length;
+		string[] lineSplit = Regex.Split( file, "\r\n" );
 
-		string[][] myLevel = new string[LineCount][] ;
+		string[][] myLevel = new string[lineSplit.Length][] ;
 		for(int i = 0; i<lineSplit.Length; ++i) {
-			string[] lineData = Regex.Split( lineSplit[i], " " );
-			myLevel[i] = lineData;
+			myLevel[i] = Regex.Split( lineSplit[i], " " );
 		}
 		return myLevel;
 	}

@@ -213,20 +213,14 @@ public class Movement : MonoBehaviour {
 	bool CheckGround(){
 		// A short circle cast down from the centre, using the edge collider's half-size, decides
 		// whether the player is grounded.
-		RaycastHit2D hit = Physics2D.CircleCast((Vector2)transform.position, distToGround.x, -Vector2.up, distToGround.y * .1f);
-
-		return hit;
+		return Physics2D.CircleCast(transform.position, distToGround.x, -Vector2.up, distToGround.y * .1f);
 	}
 	bool CheckRight(){
-		RaycastHit2D hit = Physics2D.CircleCast((Vector2)transform.position, distToGround.y, Vector2.right, distToGround.x * .1f);
-
-		return hit;
+		return Physics2D.CircleCast(transform.position, distToGround.y, Vector2.right, distToGround.x * .1f);
 	}
 	bool CheckLeft(){
 		
-		RaycastHit2D hit = Physics2D.CircleCast((Vector2)transform.position, distToGround.y, -Vector2.right, distToGround.x * .1f);
-
-		return hit;
+		return Physics2D.CircleCast(transform.position, distToGround.y, -Vector2.right, distToGround.x * .1f);
 	}
 
 	/// <summary>
