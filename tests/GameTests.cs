@@ -5,8 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// A test a job, through the scene that the example builds, frames stepped as a player plays them.
-public class JobTests {
+// Through the scene that the example builds, frames stepped as a player plays them.
+public class GameTests {
 
 	static Transform player { get { return Program.player.transform; } }
 	static Movement move { get { return Program.player.GetComponent<Movement>(); } }
