@@ -24,7 +24,7 @@ public class PortalController : MonoBehaviour {
 			sentAt = Time.time;
 			coll.transform.position = new Vector3(coll.transform.position.x, partner.position.y, 0);
 			// The camera jumps at the same moment so SmoothDamp doesn't pan across the gap.
-			Camera.main.transform.position = new Vector3(coll.transform.position.x, partner.position.y, -10);
+			Camera.main.transform.position = new Vector3(coll.transform.position.x, partner.position.y, Camera.main.transform.position.z);
 		}
 	}
 }
